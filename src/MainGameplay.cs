@@ -797,7 +797,7 @@ public class MainGameplay : MonoBehaviour
     {
         switch (w)
         {
-            case Map.Weather.day_normal:
+            case Map.Weather.day_sunny:
                 RenderSettings.ambientLight = new Color(0.302f, 0.169f, 0.082f);
                 RenderSettings.fogColor = new Color(0.8f, 0.753f, 0.702f);
                 RenderSettings.fogDensity = 0.002f;

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CarCameras : MonoBehaviour
+{
+	public Transform CameraLookAtPoint;
+}

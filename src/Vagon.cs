@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Vagon : MonoBehaviour
+{
+	public Wheel[] wheels;
+	public Transform CameraLookAt;
+}
