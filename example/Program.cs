@@ -1,0 +1,12 @@
+// Starts the game on the "MainMenu" scene and reads the host's commands from standard input.
+using System;
+
+public static class Program
+{
+	public static void Main()
+	{
+		Host.Start();
+		string line;
+		while ((line = Console.ReadLine()) != null) Host.Do(line);
+	}
+}
