@@ -12,7 +12,7 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		public string name;
+		public virtual string name { get; set; }
 		internal bool destroyed;
 
 		public static bool operator ==(Object a, Object b)
@@ -94,7 +94,6 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(type);
 			c.gameObject = this;
-			c.name = name;
 			foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
 				if (f.GetValue(c) == null && (f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
 					f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
@@ -118,6 +117,7 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject;
+		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
