@@ -31,8 +31,9 @@ public static class Host
 	{
 		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0 || w[0].StartsWith("#")) return;
-		GameObject g = w.Length > 1 ? (w[0] == "click" ? GameObject.Find(w[1]) : Named(w[1])) : null;
-		if (w.Length > 1 && g == null && w[0] != "add" && w[0] != "wait" && w[0] != "key" && (w[0] != "show" || Static(w[1]) == null))
+		bool onObject = w[0] == "click" || w[0] == "call" || w[0] == "set" || w[0] == "show" && w.Length > 1 && Static(w[1]) == null;
+		GameObject g = w.Length < 2 ? null : w[0] == "click" ? GameObject.Find(w[1]) : Named(w[1]);
+		if (onObject && g == null)
 		{
 			Console.WriteLine(w[1] + ": not shown or unknown");
 			return;

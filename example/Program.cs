@@ -7,6 +7,10 @@ public static class Program
 	{
 		Host.Start();
 		string line;
-		while ((line = Console.ReadLine()) != null) Host.Do(line);
+		while ((line = Console.ReadLine()) != null)
+		{
+			try { Host.Do(line); }
+			catch (Exception e) { Console.WriteLine(line + ": " + e.Message); }
+		}
 	}
 }

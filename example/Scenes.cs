@@ -96,7 +96,7 @@ public static class Scenes
 	{
 		RenderSettings.fog = true;
 		MainGameplay game = Add<MainGameplay>("MainGameplay");
-		foreach (FieldInfo f in typeof(MainGameplay).GetFields(BindingFlags.Public | BindingFlags.Instance))
+		foreach (FieldInfo f in typeof(MainGameplay).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 		{
 			if (f.FieldType == typeof(GameObject))
 				f.SetValue(game, Obj(f.Name, null, !hiddenAtStart.Contains(f.Name)));
