@@ -8,7 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Each test starts the game anew on the main menu, with its own empty PlayerPrefs file.</summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
 	protected readonly StringWriter output = new StringWriter();
 
@@ -23,6 +23,12 @@ public abstract class GameTest
 		Time.timeScale = 1;
 		GoogleGPGS.Instance().loggedIn = false;
 		Host.Start();
+	}
+
+	/// <summary>A script that threw (printed, as Unity's console does) fails the test.</summary>
+	public void Dispose()
+	{
+		Assert.DoesNotContain("Exception: ", output.ToString());
 	}
 
 	protected static void Do(params string[] lines)
