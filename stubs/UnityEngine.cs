@@ -126,14 +126,12 @@ namespace UnityEngine
 		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T[] GetComponentsInParent<T>() where T : Component
 		{
 			List<T> found = new List<T>();
 			for (Transform t = transform; t != null; t = t.parent) found.AddRange(t.gameObject.components.OfType<T>());
 			return found.ToArray();
 		}
-		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 	}
 
 	public class Behaviour : Component
@@ -228,7 +226,7 @@ namespace UnityEngine
 		public static float timeScale = 1;
 	}
 
-	public enum KeyCode { None, Escape, Space, Return }
+	public enum KeyCode { Escape }
 
 	public static class Input
 	{
@@ -240,7 +238,6 @@ namespace UnityEngine
 	{
 		static readonly System.Random random = new System.Random();
 		public static int Range(int min, int max) { return random.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
 	}
 
 	public static class Application
