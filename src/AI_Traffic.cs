@@ -9,7 +9,7 @@ using System.Collections.Generic;
 /// </summary>
 public class AI_Traffic : MonoBehaviour
 {
-	Transform[] waypoints = new Transform[0];
+	Transform[] waypoints;
 	GameObject player;
 	float min_dist, max_dist;
 	bool closed;
