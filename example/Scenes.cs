@@ -81,9 +81,9 @@ public static class Scenes
 				button.mapChooser = maps;
 			}
 		Add<PrivacyPolicy>("privacy_policy", menu.panels[0].transform);
-		vehicles.btn_select = Engine.Objects().First(g => g.name == "select_bus");
-		vehicles.btn_purchase = Engine.Objects().First(g => g.name == "purchase_bus");
-		vehicles.btn_share_unlock = Engine.Objects().First(g => g.name == "share_unlock_bus");
+		vehicles.btn_select = Host.Named("select_bus");
+		vehicles.btn_purchase = Host.Named("purchase_bus");
+		vehicles.btn_share_unlock = Host.Named("share_unlock_bus");
 		vehicles.btn_purchase.SetActive(false);
 		vehicles.btn_share_unlock.SetActive(false);
 	}
