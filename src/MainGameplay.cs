@@ -331,8 +331,9 @@ public class MainGameplay : MonoBehaviour
             // Overspeed crash check. It applies only on limits of 50 or more and triggers above
             // limit+25, so with a limit of 60 a speed of 86 qualifies. It also needs the
             // locomotive and the second carriage to differ in rotation y by more than 0.02
-            // (quaternion components, not degrees). This needs at least two carriages.
-            if (train.speed_limit >= 50 && train.speed > (train.speed_limit + 25))
+            // (quaternion components, not degrees). This needs at least two carriages. A train
+            // crashes once.
+            if (!trainCrash && train.speed_limit >= 50 && train.speed > (train.speed_limit + 25))
             {
                 if(Mathf.Abs(Mathf.Abs(tempTrain.transform.rotation.y) - Mathf.Abs(vagoane.vagoane[1].rigidbody.transform.rotation.y)) > 0.02f){
                     tempTrain.transform.transform.Rotate(0,20,0);

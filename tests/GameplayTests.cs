@@ -113,6 +113,9 @@ public class GameplayTests : GameTest
 		Assert.Equal(20f, game.train.transform.eulerAngles.y, 0.01f);
 		Assert.Equal(60f, game.vagoane.vagoane[1].transform.eulerAngles.y, 0.01f);
 		Assert.Equal(RigidbodyConstraints.None, game.train.rigidbody.constraints);
+		Host.Frame();
+		Assert.Equal(20f, game.train.transform.eulerAngles.y, 0.01f);
+		Assert.Equal(60f, game.vagoane.vagoane[1].transform.eulerAngles.y, 0.01f);
 	}
 
 	[Fact]
