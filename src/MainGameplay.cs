@@ -878,6 +878,7 @@ public class MainGameplay : MonoBehaviour
 
                 GameObject snowObj1 = (GameObject)Instantiate(Resources.Load("FX_Snow"), train.transform.position, train.transform.rotation);
                 fx_weather = snowObj1.transform;
+                lightsOn = true;
                 break;
 
             case Map.Weather.night_fog:
