@@ -11,8 +11,8 @@ public class Break_Joint : MonoBehaviour
 	
 	private void Update ()
 	{
-		// eulerAngles is world rotation. DeltaAngle wraps it, so 350 counts as 10.
-		if(Mathf.Abs(Mathf.DeltaAngle(This_Transform.eulerAngles.z, 0))>30f)    //Check if it's rotated more than 30 degrees on local z axis.
+		// DeltaAngle wraps the angle, so 350 counts as 10.
+		if(Mathf.Abs(Mathf.DeltaAngle(This_Transform.localEulerAngles.z, 0))>30f)    //Check if it's rotated more than 30 degrees on local z axis.
 		{
 			Destroy(hingeJoint); //Destroy HingeJoint component.
 			// Once the joint is gone, the check stops.
