@@ -50,8 +50,8 @@ public bool traffic_go = true;
 		{
 			// Lerp with deltaTime eases toward 0 and slows near the end, so it needs the 5 degree
 			// cutoff below to stop.
-			bariera0.localEulerAngles = new Vector3(bariera0.localEulerAngles.x, bariera0.localEulerAngles.y, Mathf.Lerp(bariera0.localEulerAngles.z, 0, Time.deltaTime*1));
-			bariera1.localEulerAngles = new Vector3(bariera1.localEulerAngles.x, bariera1.localEulerAngles.y, Mathf.Lerp(bariera1.localEulerAngles.z, 0, Time.deltaTime*1));
+			bariera0.localEulerAngles = new Vector3(bariera0.localEulerAngles.x, bariera0.localEulerAngles.y, Mathf.Lerp(bariera0.localEulerAngles.z, 0, Time.deltaTime));
+			bariera1.localEulerAngles = new Vector3(bariera1.localEulerAngles.x, bariera1.localEulerAngles.y, Mathf.Lerp(bariera1.localEulerAngles.z, 0, Time.deltaTime));
 			// Only bariera1 is checked, so both barriers finish together only if they start at the
 			// same angle.
 			if(bariera1.localEulerAngles.z <= 5)
@@ -82,10 +82,8 @@ public bool traffic_go = true;
 			// after 11.5.
 			if(Time.time - 0.75f > last_update_halos)
 			{
-				{
-					halo_red0.SetActive(true);
-					halo_red1.SetActive(true);
-				}
+				halo_red0.SetActive(true);
+				halo_red1.SetActive(true);
 			}
 			else
 			{
