@@ -174,7 +174,7 @@ public class MainMenu_Buttons : MonoBehaviour
 		}else if (weather_night) {
 			mainMenu.DayNight(1);
 		}else if (weather_clear) {
-			mainMenu.WeatherChange(0);;
+			mainMenu.WeatherChange(0);
 		}else if (weather_rain) {
 			mainMenu.WeatherChange(1);
 		}else if (weather_snow) {
@@ -223,9 +223,8 @@ public class MainMenu_Buttons : MonoBehaviour
 		}else if (submit_scores) {
 			// Total XP is the submitted score. When signed out, the score is not kept for later
 			// and only sign-in starts.
-			long score = Level.GetTotalXP();
 			if (GoogleGPGS.Instance().IsUserLoggedIn()) {
-				GoogleGPGS.Instance().SubmitScore("YOUR_LEADERBOARD_ID", score);
+				GoogleGPGS.Instance().SubmitScore("YOUR_LEADERBOARD_ID", Level.GetTotalXP());
 			} else {
 				GoogleGPGS.Instance().Login();
 			}
@@ -258,8 +257,7 @@ public class MainMenu_Buttons : MonoBehaviour
 		else if (multiplayer_invite || multiplayer_showInbox) {
 		}
 		else if (newGameAdd) {
-			string link = mainMenu.futureAd.link_app;
-			Application.OpenURL(link);
+			Application.OpenURL(mainMenu.futureAd.link_app);
 			mainMenu.SetPanel(0);
 			// Following the ad stores 100 under the ad's key. Closing it adds one instead,
 			// counting from 0 when the key is unset.
