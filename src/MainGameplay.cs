@@ -336,7 +336,7 @@ public class MainGameplay : MonoBehaviour
             if (!trainCrash && train.speed_limit >= 50 && train.speed > (train.speed_limit + 25))
             {
                 if(Mathf.Abs(Mathf.Abs(tempTrain.transform.rotation.y) - Mathf.Abs(vagoane.vagoane[1].rigidbody.transform.rotation.y)) > 0.02f){
-                    tempTrain.transform.transform.Rotate(0,20,0);
+                    tempTrain.transform.Rotate(0,20,0);
                     // joints[1] is the hinge that Awake tied to the first carriage. Destroying it
                     // uncouples the carriages before they are spun.
                     Destroy(joints[1]);
@@ -496,7 +496,7 @@ public class MainGameplay : MonoBehaviour
 
             if(train != null && fx_weather != null){
             	// Keeps the rain or snow effect centered on the locomotive.
-            	fx_weather.position = new Vector3(train.transform.position.x, train.transform.position.y,train.transform.position.z);
+            	fx_weather.position = train.transform.position;
             }
         }
     }
@@ -588,14 +588,12 @@ public class MainGameplay : MonoBehaviour
             HideMainPanels(false);
 
             Panel_Pause.SetActive(true);
-            Panel_Pause.SetActive(true);
         }
         else
         {
             Panel_Pause.SetActive(false);
             Time.timeScale = 1f;
             AudioListener.volume = 1f;
-            Panel_Pause.SetActive(false);
 
             HideMainPanels(true);
         }
