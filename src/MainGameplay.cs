@@ -18,7 +18,7 @@ public class MainGameplay : MonoBehaviour
        w.alpha = 1f;
     }
     
-    IEnumerator FadeOuter(UIWidget w, float durationInSeconds) {
+    IEnumerator FadeOut(UIWidget w, float durationInSeconds) {
          
        // Fades from the current alpha rather than from 1, so a partly faded widget does not jump.
        float startA = w.alpha;
@@ -470,7 +470,7 @@ public class MainGameplay : MonoBehaviour
             //
             if (fade_to_transparent)
             {
-                StartCoroutine(FadeOuter(transition, 2.5f));
+                StartCoroutine(FadeOut(transition, 2.5f));
                 fade_to_transparent = false;
             }
 
@@ -767,19 +767,19 @@ public class MainGameplay : MonoBehaviour
     {
         string _retVeh = "vagoane";
 
-        int tvc = Level.GetVehicle();
+        int vehicle = Level.GetVehicle();
 
         if (Level.freight == 0)
         {
             // Passenger routes pick carriage set 0, 1 or 2 from the vehicle index. An index not
             // listed leaves the bare name "vagoane".
-            if (tvc == 0 || tvc == 1 || tvc == 3 || tvc == 5 || tvc == 11)
+            if (vehicle == 0 || vehicle == 1 || vehicle == 3 || vehicle == 5 || vehicle == 11)
                 _retVeh += "0";
 
-            if (tvc == 2 || tvc == 4 || tvc == 6 || tvc == 7 || tvc == 9 || tvc == 10 || tvc == 12 || tvc ==13)
+            if (vehicle == 2 || vehicle == 4 || vehicle == 6 || vehicle == 7 || vehicle == 9 || vehicle == 10 || vehicle == 12 || vehicle ==13)
                 _retVeh += "1";
 
-            if (tvc == 8)
+            if (vehicle == 8)
                 _retVeh += "2";
 
         }
