@@ -140,15 +140,15 @@ public class VehicleChooser : MonoBehaviour
 	/*
 	// xp needed to unlock the vehicle
 	*/
-	private int XpToUnlock(int b) {
+	private int XpToUnlock(int vehicle) {
 		int price = 0;
 		
-		// Purchase status is read for currVehicle, not b. Every caller passes b equal to
-		// currVehicle.
+		// Purchase status is read for currVehicle, not for the vehicle passed in. Every caller
+		// passes currVehicle.
 		if (Level.GetPurchasedVehicle(currVehicle)==1) {			// already purchased
 			price = 0;
 		}else {
-			switch(b) {
+			switch(vehicle) {
 				case 0: 
 					price = 0; 
 					break;
@@ -158,7 +158,7 @@ public class VehicleChooser : MonoBehaviour
 					}else {
 						price = 0;
 					} break;
-				// From index 2 the price is (b-1)*10000, e.g. index 5 costs 40000.
+				// From index 2 the price is (vehicle-1)*10000, e.g. index 5 costs 40000.
 				case 2: price = 10000;break;
 				case 3: price = 20000;break;
 				case 4: price = 30000;break;
