@@ -1,5 +1,5 @@
 // The engine's scene and prefab files, as the host builds them: the game's two scenes ("MainMenu",
-// "LoadGameplay") and the prefabs its scripts load. Data only: no job's logic lives here.
+// "LoadGameplay") and the prefabs its scripts load. Data only: none of the game's logic lives here.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;

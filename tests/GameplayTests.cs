@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The gameplay's jobs (shared/jobs.md 14 to 26) in the scene the menu's start loads.</summary>
+/// <summary>Driving in the gameplay scene that the menu's start loads.</summary>
 public class GameplayTests : GameTest
 {
 	const RigidbodyConstraints Frozen = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The main menu's jobs (shared/jobs.md 1 to 13), tapped as a player would.</summary>
+/// <summary>The main menu, tapped as a player would.</summary>
 public class MenuTests : GameTest
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The parts that a scene or a trigger calls (shared/jobs.md 27 to 30).</summary>
+/// <summary>The parts that a scene or a trigger calls.</summary>
 public class PartsTests : GameTest
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules of the game's own classes that the jobs rest on.</summary>
+/// <summary>The rules of the game's own classes that play rests on.</summary>
 public class RuleTests : GameTest
 {
 	[Fact]
